@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class RandomUnused : MonoBehaviour {
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+    }
+}
