@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 using UnityEngine.Audio;
 
 public class GameScreen : NormalScreen
@@ -131,11 +131,11 @@ public class GameScreen : NormalScreen
         NGUITools.SetActive(newsDesk.gameObject, Game.IsReporterActive);
         newsDesk.ResetTicker();
 
-        // Normal plays the zombie wave, intro, narrative and request. Speed skips the wave and the
+        // Regular plays the zombie wave, intro, narrative and request. Speed skips the wave and the
         // intro. Visual shows only the silent picture request.
         switch (Game.requestConfig)
         {
-            case RequestConfig.Normal:
+            case RequestConfig.Regular:
                 yield return ZombieSequence();
                 if (Game.requestConfig != RequestConfig.Visual)
                     AudioUtil.TransitionTo(audioMixer, Game.CurrentLocation.narrationAudioSnapshot, audioTransitionTime);
@@ -354,9 +354,9 @@ public class GameScreen : NormalScreen
     #region wrapUpSequence
     public IEnumerator WrapUpSequence(Narrative wrapup)
     {
-        // A wrap-up plays only in Normal mode. Otherwise, or when there is none, play goes
+        // A wrap-up plays only in Regular mode. Otherwise, or when there is none, play goes
         // straight to the reckoning screen.
-        if (wrapup != null && Game.requestConfig == RequestConfig.Normal)
+        if (wrapup != null && Game.requestConfig == RequestConfig.Regular)
         {
             UICamera.ignoreAllEvents = true;
             // The background switches to the outside texture immediately, since the call does not

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
-
+using static ZombieSlamGame;
 using UnityEngine.Audio;
 
 public class LocationIntroductionScreen : NormalScreen

@@ -1,6 +1,6 @@
 using DarkTonic.MasterAudio;
 using UnityEngine;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 
 /// <summary>
 /// Step-by-step end-of-round reckoning; its steps depend on difficulty and on whether the reporter

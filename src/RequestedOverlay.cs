@@ -1,5 +1,5 @@
 using UnityEngine;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 using DarkTonic.MasterAudio;
 
 /// <summary>

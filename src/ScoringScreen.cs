@@ -1,6 +1,6 @@
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 
 /// <summary>
 /// Builds one scoring page per character and asks for confirmation before leaving a page whose

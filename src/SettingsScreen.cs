@@ -1,5 +1,5 @@
 using UnityEngine;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 
 /// <summary>
 /// Pick difficulty and request style; each choice is saved to PlayerPrefs right away.

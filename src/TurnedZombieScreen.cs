@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 
 /// <summary>
 /// Players tap each surviving character who became a zombie during the round.

@@ -15,7 +15,7 @@ public static class UsableExtension
 	/// <returns>A weighted, random, unused item, or null if no items are weighted.</returns>
 	/// <param name="list">The List of Usable items you want to iterate through.</param>
 	/// <param name="exclude">An item you want to exclude from the search, or null.</param>
-	public static T GetWeightedRandomUnused<T>(this List<T> list, T exclude) where T : ZombieSlamGame.UsableWeighted
+	public static T GetWeightedRandomUnused<T>(this List<T> list, T exclude = null) where T : ZombieSlamGame.UsableWeighted
 	{
 		return GetWeightedRandom(list, exclude, true);
 	}

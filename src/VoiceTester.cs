@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 
 /// <summary>
 /// Debug overlay for browsing every character's narratives and requests and playing them back.

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DarkTonic.MasterAudio;
-using ZombieSlamGame;
+using static ZombieSlamGame;
 
 /// <summary>
 /// End-of-game screen: a silhouette reveal of the winners, a sound effect, then the score list.
