@@ -374,7 +374,7 @@ public class GameScreen : NormalScreen
 
             if (wrapup.leadWithName)
             {
-                AudioClip leadNameClip = mRequestCharacter.GetOtherNameAudio(wrapup.leadWithCharacter);
+                AudioClip leadNameClip = Game.GetCharacter(wrapup.speaker).GetOtherNameAudio(wrapup.leadWithCharacter);
                 if (leadNameClip == null)
                     Debug.LogError("Leads with name null");
                 yield return PlayAudioAndWait(leadNameClip, Game.GetCharacter(wrapup.speaker).mixerGroup);
