@@ -174,7 +174,8 @@ public class Session
             else if (widget is UISprite sprite && sprite.spriteName.Length > 0)
                 sights.Add(where + " sprite " + sprite.spriteName + colour);
             else if (widget is UITexture texture && texture.mainTexture != null)
-                sights.Add(where + " picture " + texture.mainTexture.name);
+                sights.Add(where + " picture " + (texture.mainTexture.name.Length > 0 ? texture.mainTexture.name
+                    : texture.mainTexture is Texture2D drawn ? "drawn " + drawn.width + "x" + drawn.height : "unnamed"));
         }
         for (int i = 0; i < t.childCount; i++)
             Collect(t.GetChild(i), alpha, where, sights);

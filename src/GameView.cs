@@ -27,9 +27,13 @@ public abstract class GameView : MonoBehaviour {
     }
 
     protected virtual void Start() {
-        ShowScreen(firstScreen);
-        if (firstOverlay != null) {
-            ShowOverlay(firstOverlay);
+        if (enableDebug) {
+            PreDebug();
+        }
+        ShowScreen(enableDebug ? debugScreen : firstScreen);
+        OverlayScreen overlay = enableDebug ? debugOverlay : firstOverlay;
+        if (overlay != null) {
+            ShowOverlay(overlay);
         }
     }
 

@@ -210,6 +210,7 @@ public class VoiceTester : OverlayScreen
 		narrativeIndex.text = (mNarrativeIndex + 1) + "/" + speakerCharacter.narratives.Count;
 
 		narrativeNotUsed.enabled = narrative.weight == 0;
+		nWave.Refresh(narrative.audio);
 	}
 
 	private void RefreshRequest()
@@ -224,6 +225,7 @@ public class VoiceTester : OverlayScreen
 		requestIndex.text = (mRequestIndex + 1) + "/" + speakerCharacter.requests.Count;
 
 		requestNotUsed.enabled = request.weight == 0;
+		rWave.Refresh(request.audio);
 	}
 
 	public int Wrap(int index, int n)
