@@ -15,6 +15,7 @@ public class Session
 
     public readonly ZombieSlamGameView View;
     readonly TextWriter output;
+    List<string> shown = new List<string>();
 
     public Session(TextWriter output, bool debug = false)
     {
@@ -67,11 +68,9 @@ public class Session
                 var method = Find(target.GetType(), t => t.GetMethod(words[1], Members, null, Type.EmptyTypes, null));
                 if (method == null)
                     continue;
-                var button = Find(target.GetType(), t => t.GetFields(Members).FirstOrDefault(f => f.FieldType == typeof(UIButton)
-                    && string.Equals(f.Name + "Pressed", words[1], StringComparison.OrdinalIgnoreCase)));
-                var pressed = (UIButton)button?.GetValue(target);
-                if (pressed != null && !(pressed.gameObject.activeInHierarchy && pressed.isEnabled))
-                    return "ignored: " + pressed.name + " is hidden or disabled";
+                var button = ButtonFor(target, words[1]);
+                if (button != null && !(button.activeInHierarchy && (button.GetComponent<UIButton>() == null || button.GetComponent<UIButton>().isEnabled)))
+                    return "ignored: " + button.name + " is hidden or disabled";
                 method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
                 return null;
             }
@@ -92,6 +91,25 @@ public class Session
             }
         }
         return "nothing active takes \"" + line + "\"";
+    }
+
+    /// <summary>The button or group that a field names for the method (quitButton for QuitButtonPressed).</summary>
+    static GameObject ButtonFor(MonoBehaviour target, string method)
+    {
+        for (var type = target.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            foreach (var f in type.GetFields(Members))
+            {
+                string stem = f.Name.EndsWith("Button") ? f.Name.Substring(0, f.Name.Length - 6)
+                    : f.Name.EndsWith("Group") ? f.Name.Substring(0, f.Name.Length - 5) : f.Name;
+                if (!method.Equals(stem + "Pressed", StringComparison.OrdinalIgnoreCase) && !method.Equals(stem + "ButtonPressed", StringComparison.OrdinalIgnoreCase))
+                    continue;
+                var value = f.GetValue(target);
+                if (value is GameObject go)
+                    return go;
+                if (value is Component c)
+                    return c.gameObject;
+            }
+        return null;
     }
 
     static bool IsA(Type type, string name)
@@ -118,19 +136,20 @@ public class Session
     {
         var events = new List<(float time, string what, bool sight)>();
         float start = Time.time;
-        events.AddRange(EngineLoop.TakeRecords().Select(r => (0f, r, false)));
-        var before = Visible();
         int frames = 0;
-        do
+        while (true)
         {
-            EngineLoop.RunFrame(FrameTime);
-            frames++;
             float at = Time.time - start;
             events.AddRange(EngineLoop.TakeRecords().Select(r => (at, r, false)));
             var now = Visible();
-            events.AddRange(now.Except(before).Select(s => (at, s, true)));
-            before = now;
-        } while ((frames < 3 || EngineLoop.Busy) && Time.time - start < MaxSeconds);
+            events.AddRange(now.Except(shown).Select(s => (at, s, true)));
+            shown = now;
+            if ((frames >= 3 && !EngineLoop.Busy) || at >= MaxSeconds)
+                break;
+            EngineLoop.RunFrame(FrameTime);
+            frames++;
+        }
+        var before = shown;
 
         foreach (var e in events.Where(e => !e.sight || !before.Contains(e.what)))
             output.WriteLine("  {0,6:0.00}s {1}{2}", e.time, e.sight ? "saw " : "", e.what);
