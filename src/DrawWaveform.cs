@@ -35,9 +35,9 @@ public class DrawWaveform : MonoBehaviour {
 		
 		for(int i=0; i<size; ++i)
 		{
-			// Maps a sample in -1..1 to a row in 0..height. A sample of 0 with height 100 lands on
+			// Maps a sample in -1..1 to a row in 0..height - 1. A sample of 0 with height 100 lands on
 			// row 50.
-			texture.SetPixel(width * i/(size),  (int)(height*(samples[i]+1)/2), waveformColor);
+			texture.SetPixel(width * i/(size),  Mathf.Min(height - 1, (int)(height*(samples[i]+1)/2)), waveformColor);
 		}
 		texture.Apply();
 	}

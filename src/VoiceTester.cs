@@ -272,7 +272,7 @@ public class VoiceTester : OverlayScreen
 
 	public void DecreaseOther()
 	{
-		mOtherNameIndex--;
+		mOtherNameIndex = Wrap(mOtherNameIndex - 1, Game.allCharacters.Count - 1);
 
 		if (mOtherNameIndex == mSpeakerIndex)
 		{
