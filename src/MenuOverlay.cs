@@ -96,10 +96,8 @@ public class MenuOverlay : OverlayScreen
     }
     public void QuitButtonPressed()
     {
-        // The menu's return target passes to the confirmation overlay and is cleared here, so
-        // closing the dialog does not reopen this menu twice.
-        View.confirmationOverlay.returnToOverlay = returnToOverlay;
-        returnToOverlay = null;
+        // Cancel returns to this menu, which keeps its own return target.
+        View.confirmationOverlay.returnToOverlay = this;
         // On confirm, the confirmation overlay does not return to the menu, because the game
         // leaves for the title screen.
         View.confirmationOverlay.skipReturnToOverlayOnConfirm = true;
