@@ -119,8 +119,9 @@ public class GameScreen : NormalScreen
         DisplayDebug(enableDebugText, intro, narrative, request);
 
         // Input stays blocked for the whole scripted turn. It is re-enabled only after the request
-        // has finished, so taps cannot advance screens mid-narration.
-        UICamera.ignoreAllEvents = true;
+        // has finished, so taps cannot advance screens mid-narration; counted with the view's
+        // transitions, so the ready overlay's fade-out cannot lift it early.
+        View.AnimationStarted();
         View.common.HideEverything();
 
         // With the reporter active, the news desk frames the scene and the wave bars are not
@@ -155,7 +156,7 @@ public class GameScreen : NormalScreen
                 break;
         }
 
-        UICamera.ignoreAllEvents = false;
+        View.AnimationEnded();
 
         // The speaker fades out after input is re-enabled. The requested overlay is shown only
         // after the bars have finished closing.
@@ -358,7 +359,7 @@ public class GameScreen : NormalScreen
         // straight to the reckoning screen.
         if (wrapup != null && Game.requestConfig == RequestConfig.Regular)
         {
-            UICamera.ignoreAllEvents = true;
+            View.AnimationStarted();
             // The background switches to the outside texture immediately, since the call does not
             // wait.
             FadeBackgroundAndWait(Game.CurrentLocation.outsideBackgroundTexture);
@@ -386,7 +387,7 @@ public class GameScreen : NormalScreen
             if (!Game.IsReporterActive)
                 yield return this.FadeBarsAndWait(false);
             NGUITools.SetActive(newsDesk.gameObject, false);
-            UICamera.ignoreAllEvents = false;
+            View.AnimationEnded();
         }
 
         View.ShowScreen(View.reckoningScreen);
