@@ -57,6 +57,8 @@ public class ScoringScreen : SequenceScreen
 			}
 		}
 
+		// The pages are new, so the scoring starts again at the first one.
+		mIndex = 0;
 		RefreshDisplay();
 	}
 

@@ -284,6 +284,9 @@ public class PlayThroughTests
         Assert.Contains(Counts(0, 1, 1), s);
         p.Tap(Hand);
         Assert.Equal("WinnerScreen", p.Screen);
+        // A later scoring, as in the next game, starts again at the first page.
+        p.View.ShowScreen(p.View.scoringScreen);
+        Assert.Contains(Crumbs(2, 0), End(p.Tap("")));
     }
 
     [Fact]
