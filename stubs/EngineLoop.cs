@@ -238,7 +238,8 @@ namespace UnityEngine
             co.done = true;
         }
 
-        internal static void StopCoroutinesIn(GameObject go)
+        /// <summary>Stops the coroutines of behaviours whose objects are no longer active or are destroyed.</summary>
+        internal static void StopInactiveCoroutines()
         {
             foreach (var co in coroutines)
                 if (!co.owner.gameObject.activeInHierarchy || co.owner.gameObject.destroyed)
@@ -308,7 +309,7 @@ namespace UnityEngine
             roots.Remove(go);
             foreach (var d in Tree(go))
                 d.destroyed = true;
-            StopCoroutinesIn(go);
+            StopInactiveCoroutines();
         }
     }
 }

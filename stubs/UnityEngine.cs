@@ -50,7 +50,7 @@ namespace UnityEngine
             if (!was && activeInHierarchy)
                 EngineLoop.AwakeTree(this);
             else if (was && !activeInHierarchy)
-                EngineLoop.StopCoroutinesIn(this);
+                EngineLoop.StopInactiveCoroutines();
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -212,9 +212,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
+        static readonly System.Random rng = new System.Random();
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>Excludes max, as Unity's int overload does.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
