@@ -18,10 +18,12 @@ public class Shake : MonoBehaviour {
   
     private float mShakeAmount = 0f;
     private Transform mCamera;
+    private Vector3 mOriginalPosition;
 
     void Awake()
     {
         mCamera = GetComponent<Camera>().transform;
+        mOriginalPosition = mCamera.localPosition;
     }
 
     /// <summary>
@@ -48,9 +50,12 @@ public class Shake : MonoBehaviour {
     {
         if (mDurration > 0)
         {
-            // Offsets are random each frame. The position is not restored when the shake ends.
-            mCamera.localPosition = UnityEngine.Random.insideUnitSphere * mShakeAmount;
+            // Offsets are random each frame, around the original position, which is restored when
+            // the shake ends.
+            mCamera.localPosition = mOriginalPosition + UnityEngine.Random.insideUnitSphere * mShakeAmount;
             mDurration -= Time.deltaTime;
+            if (mDurration <= 0)
+                mCamera.localPosition = mOriginalPosition;
         }
         else
         {
