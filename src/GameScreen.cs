@@ -323,9 +323,8 @@ public class GameScreen : NormalScreen
     public IEnumerator VisualOnlySequence(Request request, Narrative narrative)
     {
         visualRequestSprite.spriteName = request.requestSpriteName;
-        // The speaker is looked up from the narrative, not the request, so narrative must not be
-        // null here.
-        yield return this.FadeCharacterAndWait(speakerSprite, View.CharacterSpriteLookup(narrative.speaker), true);
+        // The speaker is looked up from the narrative, or from the request when there is none.
+        yield return this.FadeCharacterAndWait(speakerSprite, View.CharacterSpriteLookup(narrative != null ? narrative.speaker : request.speaker), true);
         NGUITools.SetActive(speechBubbleGroup, true);
         // The bubble opens with the picture hidden so the dot countdown shows first.
         visualRequestSprite.enabled = false;
