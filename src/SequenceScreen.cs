@@ -97,8 +97,9 @@ public class SequenceScreen : NormalScreen {
     {
         if (mIndex == 0)
         {
-            showForwardButton = true;
-            showHandButton = false;
+            // A first page that is also the last shows the hand when the sequence hands on there.
+            showForwardButton = !(sequenceHandOnLast && lastIndex <= 0);
+            showHandButton = !showForwardButton;
             showBackButton = sequenceAllowBackOnFirst;
         }
         else
