@@ -16,11 +16,12 @@ public class DrawWaveform : MonoBehaviour {
 	public int size = 2048;				//This can grow indefinitively as required by the game
 
 	/// <summary>
-	/// Draws one pixel per sample over a fresh texture. Only the first size samples are read,
+	/// Draws one pixel per sample over a fresh texture, destroying the previous one. Only the first size samples are read,
 	/// spread evenly across width.
 	/// </summary>
 	public void Refresh (AudioClip clip) {
 		samples = new float[size];
+		NGUITools.Destroy(texture);
 		texture = new Texture2D(width,height);
 		tex.mainTexture = texture;
 		blank = new Color[width * height];
