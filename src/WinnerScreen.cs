@@ -65,8 +65,9 @@ public class WinnerScreen : NormalScreen
 			label.text = Localization.Get(c.Loc_Name) + " " + c.FinalScore + " [85C8FFFF](" + c.scoreSupplyCards + ")[-]";
 		}
 
-		// Layout is based on the winner count, unlike the turned-zombie grid.
-		scoreGrid.maxPerLine = Game.winningCharacters.Count == 4 ? 2 : 3;
+		// As in the turned-zombie grid, four score rows fit in a 2x2 grid; other counts use rows of
+		// three.
+		scoreGrid.maxPerLine = Game.gameCharacters.Count == 4 ? 2 : 3;
 
 		scoreGrid.repositionNow = true;
 
