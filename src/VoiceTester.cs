@@ -159,8 +159,8 @@ public class VoiceTester : OverlayScreen
 					AudioClip leadNameClip = speakerCharacter.GetOtherNameAudio(otherCharacter);
 					if (leadNameClip == null)
 						Debug.LogError("Leads with name null");
-
-					yield return PlayAudioAndWait(leadNameClip, speakerCharacter.mixerGroup);
+					else
+						yield return PlayAudioAndWait(leadNameClip, speakerCharacter.mixerGroup);
 				}
 
 				yield return PlayAudioAndWait(narrative.audio, speakerCharacter.mixerGroup);
