@@ -81,10 +81,18 @@ public class PlayThroughTests
             Assert.Equal("RequestedOverlay", p.Overlay);
             Assert.Contains("RequestedOverlay sprite " + request.requestType, s);
             Assert.Contains("RequestedOverlay label \"" + Localization.Get(Request.GetRequestLocalization(request.requestType)) + "\"", s);
+            Assert.Equal(Vector3.zero, p.View.shake.transform.localPosition);
+            if (t == 7)
+            {
+                // The wrap-up goes to someone other than the last requester, and names a survivor.
+                p.Game.GetCharacter(Enum.Parse<Character.CharacterType>(asker)).weight = 0;
+                foreach (var n in p.Game.allCharacters.SelectMany(c => c.narratives))
+                    n.weight = n.timing == Narrative.Timing.WrapUp && !n.leadWithName ? 0 : n.weight;
+            }
             ready = p.Tap(Hand);
         }
         Assert.Contains("mixer Mixer: " + loc + " wrap-up", ready);
-        Assert.Matches(@"voice: \w+ WrapUp", ready);
+        Assert.Matches(@"voice: (\w+) says \w+\n\s+[\d.]+s voice: \1 WrapUp to a survivor", ready);
         Assert.Equal("ReckoningScreen", p.Screen);
         Assert.Contains("ignored: input is blocked", midTurnTap);
     }
@@ -101,6 +109,8 @@ public class PlayThroughTests
 
         p = Start("Hard VisualOnly", 3, "Ally", "Barbara");
         Assert.DoesNotContain("End of day", shown);
+        foreach (var c in p.Game.allCharacters)
+            c.narratives.Clear();
         s = p.Tap(Go);
         Assert.DoesNotContain("voice:", s);
         int one = s.IndexOf("label \".\""), two = s.IndexOf("label \". .\""), three = s.IndexOf("label \". . .\"");
@@ -328,7 +338,9 @@ public class PlayThroughTests
         Assert.Contains("buttons: menu back hand;", s);
         p.View.zombieInstructionScreen.ForwardButtonPressed();
         Assert.Contains(Crumbs(2, 0), p.Tap(Back));
-        p.Tap(Fwd, Hand, Hand);
+        p.View.zombieInstructionScreen.sequenceLastOffset = 2;
+        Assert.Contains("buttons: menu back hand;", End(p.Tap(Back, Fwd)));
+        p.Tap(Hand, Hand);
         Assert.Contains(Crumbs(5, 0), p.Tap(Go, Hand));
     }
 
