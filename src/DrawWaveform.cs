@@ -16,8 +16,8 @@ public class DrawWaveform : MonoBehaviour {
 	public int size = 2048;				//This can grow indefinitively as required by the game
 
 	/// <summary>
-	/// Draws one pixel per sample over a fresh texture, destroying the previous one. Only the first size samples are read,
-	/// spread evenly across width.
+	/// Draws one pixel per sample over a fresh texture, destroying the previous one. Only the first
+	/// size samples are read, spread evenly across width.
 	/// </summary>
 	public void Refresh (AudioClip clip) {
 		samples = new float[size];
