@@ -26,7 +26,7 @@ public class CharacterScoringView : MonoBehaviour {
     /// Zeroes this character's score tallies and switches between the human and zombie counters by
     /// whether the character is alive.
     /// </summary>
-    public void RestView() {
+    public void ResetView() {
         character.scoreBackpacks = 0;
         character.scoreTokens = 0;
         character.scoreSupplyCards = 0;
@@ -40,10 +40,10 @@ public class CharacterScoringView : MonoBehaviour {
         characterView.SetState(true);
         characterView.Display(character);
 
-        RefeshLabels();
+        RefreshLabels();
     }
 
-    private void RefeshLabels() {
+    private void RefreshLabels() {
         backpackLabel.text = character.scoreBackpacks.ToString();
         tokenLabel.text = character.scoreTokens.ToString();
         supplyLabel.text = character.scoreSupplyCards.ToString();
@@ -55,32 +55,32 @@ public class CharacterScoringView : MonoBehaviour {
 
     public void IncreaseBackpack() {
         character.scoreBackpacks++;
-        RefeshLabels();
+        RefreshLabels();
     }
 
     public void DecreaseBackpack() {
         // Counts are clamped at zero; decrementing an empty tally leaves it at 0.
         character.scoreBackpacks = Mathf.Max(0, character.scoreBackpacks - 1);
-        RefeshLabels();
+        RefreshLabels();
     }
 
     public void IncreaseTokens() {
         character.scoreTokens++;
-        RefeshLabels();
+        RefreshLabels();
     }
 
     public void DecreaseTokens() {
         character.scoreTokens = Mathf.Max(0, character.scoreTokens - 1);
-        RefeshLabels();
+        RefreshLabels();
     }
 
     public void IncreaseSupply() {
         character.scoreSupplyCards++;
-        RefeshLabels();
+        RefreshLabels();
     }
 
     public void DecreaseSupply() {
         character.scoreSupplyCards = Mathf.Max(0, character.scoreSupplyCards - 1);
-        RefeshLabels();
+        RefreshLabels();
     }
 }

@@ -39,7 +39,7 @@ public class ScoringScreen : SequenceScreen
 				CharacterScoringView cs;
 				cs = NGUITools.AddChild(this.gameObject, scoringPseudoPrefab).GetComponent<CharacterScoringView>();
 				cs.character = c;
-				cs.RestView();
+				cs.ResetView();
 				NGUITools.SetActive(cs.gameObject, false);
 				sequenceItems.Add(cs.gameObject);
 			}
@@ -51,7 +51,7 @@ public class ScoringScreen : SequenceScreen
 				CharacterScoringView cs;
 				cs = NGUITools.AddChild(this.gameObject, scoringPseudoPrefab).GetComponent<CharacterScoringView>();
 				cs.character = c;
-				cs.RestView();
+				cs.ResetView();
 				NGUITools.SetActive(cs.gameObject, false);
 				sequenceItems.Add(cs.gameObject);
 			}
