@@ -94,21 +94,21 @@ public class VoiceTester : OverlayScreen
 		}
 	}
 
-	private void PlayNarrativeAudio()
+	private void PlayRequestAudio()
 	{
 		StartCoroutine(RequestSequence());
 	}
 
-	private void PlayRequestAudio()
+	private void PlayNarrativeAudio()
 	{
 		StartCoroutine(NarrativeSequence());
 	}
 
-	int cc = 0;
+	int mSequencesPlaying = 0;
 
 	public IEnumerator RequestSequence()
 	{
-		cc++;
+		mSequencesPlaying++;
 
 		{
 			if (request != null)
@@ -139,7 +139,7 @@ public class VoiceTester : OverlayScreen
 				}
 			}
 		}
-		cc--;
+		mSequencesPlaying--;
 	}
 
 
@@ -149,7 +149,7 @@ public class VoiceTester : OverlayScreen
 	/// </summary>
 	public IEnumerator NarrativeSequence()
 	{
-		cc++;
+		mSequencesPlaying++;
 		{
 
 			if (narrative != null)
@@ -166,7 +166,7 @@ public class VoiceTester : OverlayScreen
 				yield return PlayAudioAndWait(narrative.audio, speakerCharacter.mixerGroup);
 			}
 		}
-		cc--;
+		mSequencesPlaying--;
 	}
 
 	private void RefreshDisplay()
