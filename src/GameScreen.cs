@@ -226,7 +226,7 @@ public class GameScreen : NormalScreen
         
     }
 
-    public IEnumerator NarrativeSequence(Narrative mNarrative)
+    public IEnumerator NarrativeSequence(Narrative narrative)
     {
         // The news jingle plays only on the first turn when the reporter is active. The wait uses
         // the reporterJingle clip's length.
@@ -238,20 +238,20 @@ public class GameScreen : NormalScreen
 
         // The jingle check comes before the null check, so the jingle still plays when there is no
         // narrative.
-        if (mNarrative == null)
+        if (narrative == null)
             yield break;
 
         yield return this.FadeCharacterAndWait(speakerSprite, View.CharacterSpriteLookup(mRequestCharacter.characterType), true);
 
-        if (mNarrative.leadWithName)
+        if (narrative.leadWithName)
         {
-            AudioClip leadNameClip = mRequestCharacter.GetOtherNameAudio(mNarrative.leadWithCharacter);
+            AudioClip leadNameClip = mRequestCharacter.GetOtherNameAudio(narrative.leadWithCharacter);
             if (leadNameClip == null)
                 Debug.LogError("Leads with name null");
             yield return PlayAudioAndWait(leadNameClip, mRequestCharacter.mixerGroup);
         }
 
-        yield return PlayAudioAndWait(mNarrative.audio, mRequestCharacter.mixerGroup);
+        yield return PlayAudioAndWait(narrative.audio, mRequestCharacter.mixerGroup);
     }
 
     public IEnumerator RequestSequence(Request request)
@@ -457,18 +457,18 @@ public class GameScreen : NormalScreen
     }
 
     //Debug, method for outling the current data for the answered request
-    private void DisplayDebug(bool value, Narrative mIntro, Narrative mNarrative, Request mRequest)
+    private void DisplayDebug(bool value, Narrative intro, Narrative narrative, Request request)
     {
         // This overwrites the inspector setting with the value passed in, so later Show calls use
         // it too.
         enableDebugText = value;
         string debugMessage = string.Empty;
-        if(mIntro != null)
-            debugMessage += "INTRO: \t" + mIntro.inspectorIdentifier + "\n";
-        if (mNarrative != null)
-            debugMessage += "NARRATIVE: " + mNarrative.inspectorIdentifier + "\n";
-        if(mRequest != null)
-            debugMessage += "REQUEST: \t" + mRequest.inspectorIdentifier;
+        if(intro != null)
+            debugMessage += "INTRO: \t" + intro.inspectorIdentifier + "\n";
+        if (narrative != null)
+            debugMessage += "NARRATIVE: " + narrative.inspectorIdentifier + "\n";
+        if(request != null)
+            debugMessage += "REQUEST: \t" + request.inspectorIdentifier;
         debugLabel.text = debugMessage;
         NGUITools.SetActive(debugLabel.gameObject, value);
     }
