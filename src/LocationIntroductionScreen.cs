@@ -160,7 +160,7 @@ public class LocationIntroductionScreen : NormalScreen
 
     public override string GetLocalizedScreenName()
     {
-        return string.Format((Localization.Get(Loc_Screen_Name)), Game.CurrentRoundNum, Game.totalRounds);
+        return string.Format(Localization.Get(Loc_Screen_Name), Game.CurrentRoundNum, Game.totalRounds);
     }
 
     public override void HandButtonPressed()

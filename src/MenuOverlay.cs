@@ -69,18 +69,18 @@ public class MenuOverlay : OverlayScreen
         sound = Mathf.Clamp(sound, 0, MAX);
         PlayerPrefs.SetInt(Save_Sfx, sound);
         PlayerPrefs.Save();
-        MasterAudio.SetBusVolumeByName(Save_Sfx, 1f * ((float)sound / (float)MAX));
+        MasterAudio.SetBusVolumeByName(Save_Sfx, (float)sound / MAX);
         soundLevel.text = sound.ToString();
     }
 
     void SetNarration()
     {
         narration = Mathf.Clamp(narration, 0, MAX);
-        UnityEngine.PlayerPrefs.SetInt(Save_Narration, narration);
-        UnityEngine.PlayerPrefs.Save();
+        PlayerPrefs.SetInt(Save_Narration, narration);
+        PlayerPrefs.Save();
         // The same 0 to 1 volume drives both the narration bus and the separate narration
         // AudioSource.
-        float volume = 1f * ((float)narration / (float)MAX);
+        float volume = (float)narration / MAX;
         MasterAudio.SetBusVolumeByName(Save_Narration, volume);
         soundNarrationLevel.text = narration.ToString();
         narrationSource.volume = volume;
@@ -92,7 +92,7 @@ public class MenuOverlay : OverlayScreen
         PlayerPrefs.SetInt(Save_Music, music);
         PlayerPrefs.Save();
         musicLevel.text = music.ToString();
-        MasterAudio.PlaylistMasterVolume = 1f * ((float)music / (float)MAX);
+        MasterAudio.PlaylistMasterVolume = (float)music / MAX;
     }
     public void QuitButtonPressed()
     {

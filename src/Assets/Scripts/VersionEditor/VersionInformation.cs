@@ -14,7 +14,7 @@ namespace Assets.Scripts.VersionEditor
         /// </summary>
         public static string ToString()
         {
-             return (string.Format("{0}.{1}.{2}.{3}", VersionInformation.Major, VersionInformation.Minor, VersionInformation.Revision, string.Empty));
+             return string.Format("{0}.{1}.{2}.{3}", Major, Minor, Revision, string.Empty);
         }
 	 
 	}
