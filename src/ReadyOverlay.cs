@@ -30,7 +30,7 @@ public class ReadyOverlay : OverlayScreen
 	private UILabel easyModeLabel;
 
 	[SerializeField]
-	private UnityEngine.GameObject runOutOfCardsGroup;
+	private GameObject runOutOfCardsGroup;
 
 
 	[LocalizationString]

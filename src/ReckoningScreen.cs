@@ -19,16 +19,16 @@ public class ReckoningScreen : SequenceScreen
 	private const string Loc_Easy_Mode_Reminder = "RES_Easy_Reminder";
 
 	[SerializeField]
-	private UnityEngine.GameObject step5Medium;
+	private GameObject step5Medium;
 
 	[SerializeField]
-	private UnityEngine.GameObject step5Hard;
+	private GameObject step5Hard;
 
 	[SerializeField]
 	private UILabel easyModeReminderLabel;
 
 	[SerializeField]
-	private UnityEngine.AudioClip reckoningMusic;
+	private AudioClip reckoningMusic;
 
 	/// <summary>
 	/// True the time we're pressing "restart" and need to reckon the first zombie that was selected a second time.

@@ -16,7 +16,7 @@ public class ScoringScreen : SequenceScreen
 	private const string Loc_Confirm_No = "SCS_Confirm_No";
 
 	[SerializeField]
-	private UnityEngine.GameObject scoringPseudoPrefab;
+	private GameObject scoringPseudoPrefab;
 
 	public override void Show()
 	{

@@ -12,7 +12,7 @@ public class TitleScreen : NormalScreen
 	private TweenScale logoTween;
 
 	[SerializeField]
-	private UnityEngine.AudioClip mainMusic;
+	private AudioClip mainMusic;
 
 	public void StartButtonPressed()
 	{
@@ -30,7 +30,7 @@ public class TitleScreen : NormalScreen
 	/// </summary>
 	public void GalriNixLogoPressed()
 	{
-		UnityEngine.Application.OpenURL("http://galrinix.example/");
+		Application.OpenURL("http://galrinix.example/");
 	}
 
 	private void Start()

@@ -11,7 +11,7 @@ public class TurnedZombieScreen : NormalScreen
 	[SerializeField]
 	private UIGrid characterGrid;
 	[SerializeField]
-	private UnityEngine.GameObject characterViewPrefab;
+	private GameObject characterViewPrefab;
 
 	[SerializeField]
 	private List<CharacterView> css;

@@ -16,11 +16,11 @@ public class WinnerScreen : NormalScreen
 	private const string Loc_Winner_Plural = "WS_Winner_Plural";
 
 	[SerializeField]
-	private UnityEngine.GameObject scoreGroup;
+	private GameObject scoreGroup;
 	[SerializeField]
 	private UIGrid scoreGrid;
 	[SerializeField]
-	private UnityEngine.GameObject scorePrefab;
+	private GameObject scorePrefab;
 
 	[SerializeField]
 	private Hoard characterHoard;
@@ -37,7 +37,7 @@ public class WinnerScreen : NormalScreen
 	private float showDelay;
 
 	[SerializeField]
-	private UnityEngine.AudioClip music;
+	private AudioClip music;
 
 	[SerializeField]
 	[SoundGroup]
