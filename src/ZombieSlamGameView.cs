@@ -36,9 +36,9 @@ public class ZombieSlamGameView : GameView
 	private int debugNumCharacters;
 	public bool debugShowNarrativeTester;
 
-    public string CharacterSpriteLookup(ZombieSlamGame.Character.CharacterType name)
+    public string CharacterSpriteLookup(ZombieSlamGame.Character.CharacterType type)
     {
-        return name.ToString();
+        return type.ToString();
     }
     
     static Action<ZombieSlamGame.Character> db;
