@@ -16,12 +16,12 @@ public class NewsDesk : MonoBehaviour {
 
     public List<Marquee>                                allLabels;
     private List<Hoard.StringUsableWeighted>            news = new List<Hoard.StringUsableWeighted>();
-    private Vector3                                     savedStartPositon;
+    private Vector3                                     savedStartPosition;
 
     private void Awake() {
         // Requires at least one Marquee in allLabels; only the first is used and its start
         // position is saved for resets.
-        savedStartPositon = allLabels[0].transform.localPosition;
+        savedStartPosition = allLabels[0].transform.localPosition;
         allLabels[0].speed = speed;
         //news localization keys start from 1
         for (int i = 1; i < 10; i++) {
@@ -32,7 +32,7 @@ public class NewsDesk : MonoBehaviour {
 
     public void ResetTicker() {
         allLabels[0].label.text = string.Empty;
-        allLabels[0].transform.localPosition = savedStartPositon;
+        allLabels[0].transform.localPosition = savedStartPosition;
 
         //Fill the ticker label with randomly ordered news items
         for (int i = 1; i < 10; i++) {
